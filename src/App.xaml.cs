@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace _DCalc
+{
+    public partial class App : Application
+    {
+    }
+}
