@@ -27,8 +27,13 @@ namespace _DCalc
             if (checkBoxLinkTo3D.IsChecked.Equals(true))
             {
                 double minDOF, maxDOF;
-                minDOF = plusConversion(double.Parse(textBoxNearDistanceReadOut.Text), comboBoxNearDistance.Text);
-                maxDOF = plusConversion(double.Parse(textBoxFarDistanceReadOut.Text), comboBoxFarDistance.Text);
+                // calculateDoF has already reported an empty or non-numeric distance.
+                try
+                {
+                    minDOF = plusConversion(double.Parse(textBoxNearDistanceReadOut.Text), comboBoxNearDistance.Text);
+                    maxDOF = plusConversion(double.Parse(textBoxFarDistanceReadOut.Text), comboBoxFarDistance.Text);
+                }
+                catch (Exception) { return; }
 
                 // The far distance must be at least twice the near distance for the stereo
                 // calculation. The doubled near value is reused below as the minimum allowed far
