@@ -86,7 +86,7 @@ namespace _DCalc
             double minDistance = 0.0;
             double maxDistance = 0.0;
             double CoCDiameterRatio = 0.0;
-            double minDOF;
+            double focusSetting;
             string workString = comboBoxNearDistance.Text;
 
             bool errorFlag = false;
@@ -179,10 +179,10 @@ namespace _DCalc
 
                 // The focus setting is the harmonic mean 2nf/(n + f), shown in the near-distance
                 // unit. Example: 1000 mm and 2000 mm give 1333.33 mm.
-                minDOF = conversion((2 *(minDistance * maxDistance)/(minDistance + maxDistance)), comboBoxNearDistance.Text);
+                focusSetting = conversion((2 *(minDistance * maxDistance)/(minDistance + maxDistance)), comboBoxNearDistance.Text);
 
                 
-                textBoxFocusSetting.Text = minDOF.ToString("N2");
+                textBoxFocusSetting.Text = focusSetting.ToString("N2");
                
             }
         }
